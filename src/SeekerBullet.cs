@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members of its own; all behaviour is inherited.
+/// </summary>
+public class SeekerBullet : AbstractBullet
+{
+}

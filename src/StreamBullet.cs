@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class StreamBullet : AbstractBullet 
+{
+	private Vector3 originalScale;
+	private Vector3 scale;
+
+	void Start () 
+	{
+		originalScale = transform.localScale;
+	}
+
+	protected override void AfterEnabled()
+	{
+		// Reset on every enable so a reused bullet starts at its original length.
+		spawnTime = Time.time;
+		scale = originalScale;
+		transform.localScale = originalScale;
+	}
+	
+	protected override void OnUpdate()
+	{
+		// The beam stretches along local z by speed units per second.
+		scale.z += speed * Time.deltaTime;
+		tr.localScale = scale;
+	}
+}
