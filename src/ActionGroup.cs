@@ -56,12 +56,13 @@ public class ActionGroup : MonoBehaviour
         // loop sequence
         if (!animation.isPlaying) {
             string name = null;
-            // The index wraps here, before it is used, because it is advanced after each play.
-            if (index == loopActions.Length) {
+            // The index is advanced after each new clip, so a repeat plays the one before it, and
+            // the index wraps once the last clip's repeats are done.
+            if (index == loopActions.Length && loopLeft == 0) {
                 index = 0;
             }
             if (loopLeft > 0) {
-                name = loopActions[index].name;
+                name = loopActions[index - 1].name;
                 --loopLeft;
             }
             else {

@@ -12,7 +12,9 @@ public class StreamBullet : AbstractBullet
 
 	protected override void AfterEnabled()
 	{
-		// Reset on every enable so a reused bullet starts at its original length.
+		// Reset on every enable so a reused bullet starts at its original length. The first enable
+		// runs before Start, so it takes the original scale itself.
+		if (originalScale == Vector3.zero) originalScale = transform.localScale;
 		spawnTime = Time.time;
 		scale = originalScale;
 		transform.localScale = originalScale;

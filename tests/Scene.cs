@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +14,7 @@ public class Scene : IDisposable {
 
 	public Scene() {
 		Engine.Reset();
+		AssetManager.Dispose();
 		Console.SetOut(log);
 	}
 
@@ -20,6 +23,29 @@ public class Scene : IDisposable {
 	protected static void Run(int frames, float deltaTime = 0.02f) {
 		for (int i = 0; i < frames; i++) Engine.Step(deltaTime);
 	}
+
+	// Added while its object is inactive, so fields can be set before Awake, as a scene sets them.
+	protected static T Inactive<T>(string name) where T : Component {
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.AddComponent<T>();
+	}
+
+	// An asset bundle's bytes: a zip of the given entry names and texts.
+	protected static byte[] Zip(params string[] namesAndTexts) {
+		MemoryStream bytes = new MemoryStream();
+		using (ZipArchive zip = new ZipArchive(bytes, ZipArchiveMode.Create)) {
+			for (int i = 0; i < namesAndTexts.Length; i += 2) {
+				using (Stream s = zip.CreateEntry(namesAndTexts[i]).Open()) s.Write(Encoding.UTF8.GetBytes(namesAndTexts[i + 1]));
+			}
+		}
+		return bytes.ToArray();
+	}
+
+	// Unity's == on vectors: equal within 1e-5.
+	protected static void Near(Vector3 expected, Vector3 actual) { Assert.True(expected == actual, "expected " + expected + ", got " + actual); }
+
+	protected static GameObject Find(string name) { return Engine.objects.Find(g => g.name == name); }
 
 	protected static GameObject MainCamera() {
 		GameObject camera = new GameObject("Main Camera");
