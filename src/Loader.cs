@@ -51,8 +51,8 @@ public class Loader : MonoBehaviour {
 		texProgressBar = Resources.Load("ProgressBar", typeof(Texture)) as Texture;
 		texProgressIndicator = Resources.Load("ProgressIndicator", typeof(Texture)) as Texture;				
 		
-		centerHost = Constants.CENTER_HOST;
-		centerPort = Constants.CENTER_PORT;
+		centerHost = Settings.centerHost;
+		centerPort = Settings.centerPort;
 		
 		StartCoroutine(LoadResources());
 	}

@@ -116,9 +116,9 @@ public class Settings
         displayCount = PlayerPrefs.GetInt(PREF_KEY_DISPLAY_COUNT, 16);
         allowMusic = PlayerPrefs.GetString(PREF_KEY_MUSIC, "Y") == "Y";
         allowSound = PlayerPrefs.GetString(PREF_KEY_SOUND, "Y") == "Y";
-        centerHost = Constants.CENTER_HOST;
-        centerPort = 7000;
-        centerUri = "/center/Comm";
+        centerHost = PlayerPrefs.GetString(PREF_KEY_CENTER_HOST, Constants.CENTER_HOST);
+        centerPort = PlayerPrefs.GetInt(PREF_KEY_CENTER_PORT, Constants.CENTER_PORT);
+        centerUri = PlayerPrefs.GetString(PREF_KEY_CENTER_URI, Constants.CENTER_URI);
     }
 
     public static void LoadPreferences(int roleId)
