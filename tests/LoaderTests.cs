@@ -1,11 +1,9 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -28,15 +26,6 @@ public class LoaderTests : Scene {
 		MainCamera();
 		loader = new GameObject("Loader");
 		loader.AddComponent<Loader>();
-	}
-
-	// Steps frames in real time until done, for 10 s at most.
-	static void Until(Func<bool> done) {
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done() && clock.Elapsed.TotalSeconds < 10) {
-			Engine.Step(0.02f);
-			Thread.Sleep(5);
-		}
 	}
 
 	void Booted() {

@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -22,6 +24,15 @@ public class Scene : IDisposable {
 
 	protected static void Run(int frames, float deltaTime = 0.02f) {
 		for (int i = 0; i < frames; i++) Engine.Step(deltaTime);
+	}
+
+	// Steps frames in real time until done, for 10 s at most.
+	protected static void Until(Func<bool> done) {
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done() && clock.Elapsed.TotalSeconds < 10) {
+			Engine.Step(0.02f);
+			Thread.Sleep(5);
+		}
 	}
 
 	// Added while its object is inactive, so fields can be set before Awake, as a scene sets them.

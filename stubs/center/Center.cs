@@ -33,18 +33,17 @@ public class Center {
 
 	public void Stop() { listener.Close(); }
 
+	// A client that went away, or the listener's close, ends that request only.
 	void Serve() {
 		while (listener.IsListening) {
-			HttpListenerContext context;
 			try {
-				context = listener.GetContext();
+				HttpListenerContext context = listener.GetContext();
+				byte[] body = Answer(context.Request);
+				context.Response.StatusCode = body == null ? 404 : 200;
+				if (body != null) context.Response.OutputStream.Write(body);
+				context.Response.Close();
 			} catch (Exception) {
-				return;
 			}
-			byte[] body = Answer(context.Request);
-			context.Response.StatusCode = body == null ? 404 : 200;
-			if (body != null) context.Response.OutputStream.Write(body);
-			context.Response.Close();
 		}
 	}
 
