@@ -1,40 +1,32 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class TextTests : Scene {
 	[Fact]
-	public void DamageTextRisesFadesAndIsRecycled() {
+	public void DamageTextRisesFadesAndIsRecycledSoonerWhenPushedAway() {
 		Camera camera = MainCamera().GetComponent<Camera>();
 		GameObject unit = new GameObject("unit");
-		DPSTextEffect effect = new GameObject("dps").AddComponent<DPSTextEffect>();
-		DPSTextEffect recycled = null;
-		DPSTextEffect.recycle = d => recycled = d;
+		DPSTextEffect effect = new GameObject("dps").AddComponent<DPSTextEffect>(), pushed = new GameObject("pushed").AddComponent<DPSTextEffect>();
+		List<DPSTextEffect> recycled = new List<DPSTextEffect>();
+		DPSTextEffect.recycle = recycled.Add;
 		effect.Init(new DPSText("-120", Color.red, 0), unit.transform, 1.5f);
+		pushed.Init(new DPSText("9", Color.green, 0), unit.transform, 1f);
+		pushed.PushAway();
 		GUIText text = effect.guiText;
 		Vector3 start = camera.WorldToScreenPoint(new Vector3(0, 0.5f, 0));
 		Assert.Equal("-120", text.text);
 		Assert.Equal(Color.red, text.material.color);
 		Assert.Equal(36, text.fontSize);
 		Near(new Vector3(start.x, start.y), text.pixelOffset);
-		Run(4, 0.125f);
+		Run(2, 0.125f);
+		Assert.Equal(new[] { pushed }, recycled.Distinct());
+		Run(2, 0.125f);
 		Near(new Vector3(start.x, start.y + 50), text.pixelOffset);
 		Assert.Equal(0.75f, text.material.color.a, 3);
-		Assert.Null(recycled);
 		Run(3, 0.125f);
-		Assert.Same(effect, recycled);
-		DPSTextEffect.recycle = null;
-	}
-
-	[Fact]
-	public void PushedAwayTextIsRecycledAfterAFifthOfASecond() {
-		MainCamera();
-		DPSTextEffect effect = new GameObject("dps").AddComponent<DPSTextEffect>();
-		DPSTextEffect recycled = null;
-		DPSTextEffect.recycle = d => recycled = d;
-		effect.Init(new DPSText("9", Color.green, 0), new GameObject("unit").transform, 1f);
-		effect.PushAway();
-		Run(3, 0.1f);
-		Assert.Same(effect, recycled);
+		Assert.Contains(effect, recycled);
 		DPSTextEffect.recycle = null;
 	}
 

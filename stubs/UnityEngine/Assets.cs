@@ -169,7 +169,6 @@ namespace UnityEngine {
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 
 		public bool isDone { get { return task.IsCompleted; } }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public AssetBundle assetBundle { get { return bundle ?? (bundle = AssetBundle.CreateFromMemoryImmediate(data)); } }
 

@@ -50,8 +50,6 @@ namespace UnityEngine {
 
 		public static bool operator ==(Vector2 a, Vector2 b) { return (Vector3) a == (Vector3) b; }
 		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-
-		public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
 	}
 
 	public struct Quaternion {
@@ -117,8 +115,6 @@ namespace UnityEngine {
 		}
 
 		static float Degrees(double radians) { return (float) ((radians * 180.0 / Math.PI % 360.0 + 360.0) % 360.0); }
-
-		public override string ToString() { return string.Format("({0:F3}, {1:F3}, {2:F3}, {3:F3})", x, y, z, w); }
 	}
 
 	public struct Color {
@@ -136,8 +132,6 @@ namespace UnityEngine {
 			t = Mathf.Lerp(0f, 1f, t);
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Color32 {
