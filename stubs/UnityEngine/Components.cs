@@ -111,7 +111,7 @@ namespace UnityEngine {
 		public void Play() { isPlaying = true; }
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear }
+	public enum AudioRolloffMode { Linear }
 
 	public class Animation : Behaviour, IEnumerable {
 		List<AnimationState> states = new List<AnimationState>();
@@ -140,7 +140,7 @@ namespace UnityEngine {
 		internal void Advance(float deltaTime) {
 			foreach (AnimationState s in states.Where(s => s.enabled)) {
 				s.time += deltaTime * s.speed;
-				if (s.time >= s.length && s.wrapMode <= WrapMode.Once) s.enabled = false;
+				if (s.time >= s.length) s.enabled = false;
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace UnityEngine {
 		public bool enabled;
 	}
 
-	public enum WrapMode { Default, Once, Loop }
+	public enum WrapMode { Default, Once }
 
 	public class GUIText : Behaviour {
 		public string text = "";

@@ -65,7 +65,7 @@ namespace UnityEngine {
 		}
 
 		public T AddComponent<T>() where T : Component { return (T) AddComponent(typeof(T)); }
-		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		internal Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() where T : Component { return (T) GetComponent(typeof(T)); }
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
 
