@@ -54,7 +54,7 @@ public class ActionGroup : MonoBehaviour
     void Update ()
     {
         // loop sequence
-        if (!animation.isPlaying) {
+        if (!animation.isPlaying && loopActions.Length > 0) {
             string name = null;
             // The index is advanced after each new clip, so a repeat plays the one before it, and
             // the index wraps once the last clip's repeats are done.

@@ -25,7 +25,7 @@ public class AnimationTimer : MonoBehaviour
                 // Each entry is "delay name", split on single spaces. "1.5 Idle" waits 1.5
                 // seconds, then crossfades to Idle.
                 string[] sz = animations[i].Split(' ');
-                float time = (float)System.Convert.ToDouble(sz[0]);
+                float time = (float)System.Convert.ToDouble(sz[0], System.Globalization.CultureInfo.InvariantCulture);
                 yield return new WaitForSeconds(time);
                 animation.CrossFade(sz[1]);
             }

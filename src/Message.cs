@@ -20,7 +20,7 @@ public class Message {
 			}
 			int i = l.IndexOf('=');
 			if (i != -1) {
-				dict.Add(l.Substring(0, i), l.Substring(i+1));
+				dict[l.Substring(0, i)] = l.Substring(i+1);
 			}
 		}
 		inited = true;

@@ -46,7 +46,7 @@ public class OneShotFlare : MonoBehaviour
 		foreach(GameObject g in items)
 		{
 			g.transform.parent = transform;
-			g.transform.position = Vector3.zero;
+			g.transform.localPosition = Vector3.zero;
 			g.SetActive(true);
 		}
 	}
@@ -62,7 +62,7 @@ public class OneShotFlare : MonoBehaviour
 				if(g != null)
 				{
 					g.transform.parent = transform;
-					g.transform.position = Vector3.zero;
+					g.transform.localPosition = Vector3.zero;
 					g.SetActive(false);
 				}
 			}

@@ -138,6 +138,7 @@ public class Settings
     {
         String skillsIndexStr = PlayerPrefs.GetString(PREF_KEY_AI_SKILL+roleId, string.Empty);
         String[] skills = skillsIndexStr.Split('|');
+        Array.Clear(aiSkillIndex, 0, aiSkillIndex.Length);
         for (int i = 0; i < skills.Length; i++)
         {
             try
@@ -152,6 +153,7 @@ public class Settings
     {
         String skillsIndexStr = PlayerPrefs.GetString(PREF_KEY_SKILL+roleId, string.Empty);
         String[] skills = skillsIndexStr.Split('|');
+        Array.Clear(skillIndex, 0, skillIndex.Length);
         for (int i = 0; i < skills.Length; i++)
         {
             try

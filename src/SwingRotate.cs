@@ -25,8 +25,9 @@ public class SwingRotate : MonoBehaviour
 
 	void Update ()
 	{
-		// Swing; If too big, revert velocity direction
-		if (transform.eulerAngles.magnitude > angle || transform.eulerAngles.magnitude < -angle)
+		// Swing; If too big to either side, revert velocity direction back towards zero
+		Vector3 swing = new Vector3(Mathf.DeltaAngle(0, transform.eulerAngles.x), Mathf.DeltaAngle(0, transform.eulerAngles.y), Mathf.DeltaAngle(0, transform.eulerAngles.z));
+		if (swing.magnitude > angle && Vector3.Dot(swing, speed) > 0)
 			speed = -1.0f * speed;
 
 		// Rotate

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -74,6 +75,10 @@ public class AnimationTests : Scene {
 
 	[Fact]
 	public void AnimationTimerPlaysEachEntryAfterItsDelayAndLoops() {
+		CultureInfo culture = CultureInfo.CurrentCulture, comma = (CultureInfo) CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
 		Animation animation = Model("Idle", "Walk");
 		animation["Idle"].length = animation["Walk"].length = 10;
 		AnimationTimer timer = animation.gameObject.AddComponent<AnimationTimer>();
@@ -89,6 +94,7 @@ public class AnimationTests : Scene {
 		Assert.Equal("Walk", Playing(animation));
 		Run(4, 0.125f);
 		Assert.Equal("Idle", Playing(animation));
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]

@@ -56,6 +56,9 @@ public class ServiceTests : Scene {
 		Settings.LoadAISkills(1);
 		Settings.LoadUsingProperties(1);
 		Assert.Equal(new[] { 5, 3, 9, 4, 8 }, new[] { Settings.display, Settings.hpMedicine, Settings.skillIndex[11], Settings.aiSkillIndex[0], Settings.usingProperties[0] });
+		Settings.LoadSkills(2);
+		Settings.LoadAISkills(2);
+		Assert.Equal(new[] { 0, 0 }, new[] { Settings.skillIndex[11], Settings.aiSkillIndex[0] });
 
 		Settings.allowRemember = false;
 		Settings.SaveAccount();

@@ -30,6 +30,7 @@ public class TimedEffectTests : Scene {
 		flare.count = 2;
 		flare.lifetime = 0.5f;
 		flare.delay = 0.25f;
+		flare.transform.position = new Vector3(0, 0, 4);
 		flare.transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
 		flare.gameObject.SetActive(true);
 		Run(2, 0.125f);
@@ -40,10 +41,10 @@ public class TimedEffectTests : Scene {
 		Assert.InRange(flare.transform.localEulerAngles.z, 0f, 90f);
 		GameObject first = Find("spark(Clone)");
 		Assert.Null(first.transform.parent);
-		Near(new Vector3(2.5f, 0, 0), first.transform.position);
+		Near(new Vector3(2.5f, 0, 4), first.transform.position);
 		Run(2, 0.125f);
 		Assert.All(Engine.objects.Where(g => g.name == "spark(Clone)"), g => Assert.Null(g.transform.parent));
-		Near(new Vector3(5, 0, 0), first.transform.position);
+		Near(new Vector3(5, 0, 4), first.transform.position);
 		Run(1, 0.125f);
 		Near(Vector3.zero, flare.transform.localScale);
 		flare.gameObject.SetActive(false);

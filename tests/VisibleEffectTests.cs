@@ -106,6 +106,15 @@ public class VisibleEffectTests : Scene {
 		Assert.Equal(100f, swing.transform.eulerAngles.y, 2);
 		Run(2, 0.125f);
 		Assert.Equal(75f, swing.transform.eulerAngles.y, 2);
+		Run(14, 0.125f);
+		Assert.Equal(260f, swing.transform.eulerAngles.y, 2);
+		Run(2, 0.125f);
+		Assert.Equal(285f, swing.transform.eulerAngles.y, 2);
+		SwingRotate beyond = Effect<SwingRotate>();
+		beyond.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+		beyond.speed = new Vector3(0, 100, 0);
+		Run(5, 0.125f);
+		Assert.Equal(130f, beyond.transform.eulerAngles.y, 2);
 	}
 
 	[Fact]
