@@ -96,7 +96,7 @@ public class ActionGroup : MonoBehaviour
             }
             
             if (touchPosition != Vector2.zero) {
-                GUILayer layer = (GUILayer)Camera.main.GetComponent<GUILayer>();
+                GUILayer layer = Camera.main.GetComponent<GUILayer>();
                 // Taps on GUI elements are taken by the GUI and do not reach the model.
                 if (layer.HitTest(touchPosition)) {
                     return;

@@ -80,8 +80,8 @@ public class Loader : MonoBehaviour {
 			yield break;
 		}
 		
-		string resUrl = lines[0].TrimEnd(new char[0]) + platform + "/";
-		string engineUrl = resUrl + lines[1].TrimEnd(new char[0]);
+		string resUrl = lines[0].TrimEnd() + platform + "/";
+		string engineUrl = resUrl + lines[1].TrimEnd();
 		
 		if (!string.IsNullOrEmpty(tcFormat)) {
 			resUrl = resUrl + tcFormat + "/";
@@ -94,7 +94,7 @@ public class Loader : MonoBehaviour {
 				continue;
 			}
 			
-			string assetUrl = resUrl + lines[i].TrimEnd(new char[0]);
+			string assetUrl = resUrl + lines[i].TrimEnd();
 			WWW wwwFile = WWW.LoadFromCacheOrDownload(assetUrl, 0);
 			yield return wwwFile;
 			if (string.IsNullOrEmpty(wwwFile.error)) {
@@ -129,7 +129,7 @@ public class Loader : MonoBehaviour {
 	
 	public void OnGUI() {		
 		GUI.skin = skin;		
-		GUI.matrix = Matrix4x4.TRS(new Vector3(0, 0, 0),  Quaternion.identity,  new Vector3(screenRatio, screenRatio, 1));						
+		GUI.matrix = Matrix4x4.TRS(Vector3.zero,  Quaternion.identity,  new Vector3(screenRatio, screenRatio, 1));						
 		
 		GUI.DrawTexture(rectScreen, screenBackground, ScaleMode.ScaleAndCrop);
 		GUI.DrawTexture(rectBrand, texBrand);

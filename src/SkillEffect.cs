@@ -178,7 +178,6 @@ public class SkillEffect : MonoBehaviour
 		if(string.IsNullOrEmpty(name))
 			return null;
 		
-		Transform findTransform = null;
 		foreach(Transform child in parent)
 		{
 			if(child.name == name)
@@ -190,7 +189,7 @@ public class SkillEffect : MonoBehaviour
 					return temp;
 			}
 		}
-		return findTransform;
+		return null;
 	}
     
     /// <summary>
