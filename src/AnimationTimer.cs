@@ -24,10 +24,10 @@ public class AnimationTimer : MonoBehaviour
             {
                 // Each entry is "delay name", split on single spaces. "1.5 Idle" waits 1.5
                 // seconds, then crossfades to Idle.
-                string[] sz = animations[i].Split(' ');
-                float time = (float)System.Convert.ToDouble(sz[0], System.Globalization.CultureInfo.InvariantCulture);
+                string[] parts = animations[i].Split(' ');
+                float time = (float)System.Convert.ToDouble(parts[0], System.Globalization.CultureInfo.InvariantCulture);
                 yield return new WaitForSeconds(time);
-                animation.CrossFade(sz[1]);
+                animation.CrossFade(parts[1]);
             }
         } while (loop);
     }

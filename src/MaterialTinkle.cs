@@ -6,7 +6,7 @@ public class MaterialTinkle : MonoBehaviour
 	public Color colorStart = Color.red;
 	public Color colorEnd = Color.green;
 
-	private float tinkelElapsed = 0.0f;
+	private float tinkleElapsed = 0.0f;
 	private float dimElapsed = 0.0f;
 	public float tinkleTime = 0.1f;
 	public float dimTime = 1.0f;
@@ -41,14 +41,14 @@ public class MaterialTinkle : MonoBehaviour
 		if(dimming)
 		{
 			dimming = false;
-			tinkelElapsed = tinkleTime;
+			tinkleElapsed = tinkleTime;
 		}
-		if(tinkelElapsed > 0.0f)
+		if(tinkleElapsed > 0.0f)
 		{
 			// PingPong over tinkleTime, divided by it, yields 0 to 1; tinkleTime must be nonzero.
 			float lerp = Mathf.PingPong(Time.time, tinkleTime) / tinkleTime;
 			renderer.material.color = Color.Lerp(colorStart, colorEnd, lerp);
-			tinkelElapsed-= Time.deltaTime;
+			tinkleElapsed-= Time.deltaTime;
 		}else{
 			dimElapsed = dimTime;
 			renderer.material.color = colorEnd;

@@ -14,7 +14,7 @@ public class ObjectTimer : MonoBehaviour
 	public string[] time;
 
 	private List<TimeSlot> slots = new List<TimeSlot>();
-	private float updateInterval = 0.0f;
+	private float lastCheckTime = 0.0f;
 
     void Start()
     {
@@ -67,27 +67,27 @@ public class ObjectTimer : MonoBehaviour
     void Update()
     {
 		// Checks the clock at most once per second.
-		if(Time.time - updateInterval < 1.0f)
+		if(Time.time - lastCheckTime < 1.0f)
 		{
 			return;
 		}
-		updateInterval = Time.time;
+		lastCheckTime = Time.time;
 		CheckTime();
     }
 	
 	private void CheckTime()
 	{
-		bool bAcive = false;
+		bool bActive = false;
 		DateTime now = DateTime.Now;
 		foreach(TimeSlot ts in slots)
 		{
 			// Bounds are exclusive; with no matching slot the target is deactivated.
 			if(now > ts.start && now < ts.end)
 			{
-				bAcive = true;
+				bActive = true;
 				break;
 			}
 		}
-		target.SetActive(bAcive);
+		target.SetActive(bActive);
 	}
 }
